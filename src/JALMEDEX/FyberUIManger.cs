@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace JALMEDEX
+{
+    /// <summary>
+    /// Empty scene component with no fields or behaviour.
+    /// </summary>
+    public class FyberUIManger : MonoBehaviour
+    {
+
+        public FyberUIManger()
+        {
+
+        }
+    }
+}
