@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace JALMEDEX
 {
     using LitJson;
-    using MarchingBytes;
 
     /// <summary>
     /// 辅助类

@@ -1183,9 +1183,9 @@ namespace JALMEDEX
 				// A VIP player gets twice the day's reward; for example a reward of 10 gives 20.
 				int cur_num = Singleton<PlayerDataManager>.Instance.att_player_is_vip ? (2 * l_list [index].att_reward1) : l_list [index].att_reward1;
 				changeCurDiamond (cur_num);
-				// This saves only this day's reward to the total-gem key, not the sum, and the
-				// total-gem field is not updated.
-				PlayerPrefs.SetInt ("PLAYER_DIAMOND", cur_num);
+				// The reward is added to the total-gem counter too.
+				m_player_diamond += cur_num;
+				PlayerPrefs.SetInt ("PLAYER_DIAMOND", m_player_diamond);
 
 				// The first time the last day is claimed sets the five-day flag and checks skin
 				// availability again, which opens the sign-in skin.

@@ -205,6 +205,7 @@ namespace JALMEDEX
             }
             m_click_btnNum = 0;
             m_image_tishi = GetImage("Image_TiShi");
+            m_input_vibrate = Helper.Find(mWndObject.transform, "Input_Vibrate", true).GetComponent<InputField>();
             //检查是否有任务完成
             int finishTaskIndex;
             // Shows the hint badge when any task is ready to claim; the index returned is not
