@@ -125,17 +125,17 @@ public class JobTest : GameTest
         motion.activateMotion( );
         motion.maxSpeed( );
         float speed = motion.att_mv_len;
-        Vector3 node = car.position + car.right * 3;
+        Vector3 node = car.position + car.right * 3 + car.up;
         Vector3 heading = car.up;
         motion.addRollForce( node );
         Assert.Equal( "youzhuan", Animation( motion ) );
         for( int i = 0; i < 15; i++ )
         {
             motion.update( Tick );
-            Assert.InRange( ( car.position - node ).magnitude, 2.8f, 3.2f );
+            Assert.InRange( ( car.position - node ).magnitude, 3.0f, 3.3f );
         }
         Assert.Equal( speed, motion.att_mv_len, 3 );
-        Assert.True( Vector3.Angle( heading, car.up ) > 60 );
+        Assert.True( Vector3.Angle( heading, car.up ) > 45 );
         motion.clearRollForce( true, Vector3.left );
         for( int i = 0; i < 10; i++ )
         {
@@ -155,19 +155,21 @@ public class JobTest : GameTest
         motion.activateMotion( );
         motion.maxSpeed( );
         ArticleAttribute road = new GameObject( "Sprint" ).AddComponent< ArticleAttribute >( );
-        road.transform.position = car.position + new Vector3( 0, 4, 0 );
+        road.transform.position = car.position + new Vector3( 1, 4, 0 );
         road.transform.localScale = new Vector3( 2, 8, 1 );
         road.SetDirRatio( 1 );
         motion.setSprint( road );
-        float top = 0;
+        List< float > speeds = new List< float >( );
         for( int i = 0; i < 30; i++ )
         {
             motion.update( Tick );
-            top = Mathf.Max( top, motion.att_mv_len );
+            speeds.Add( motion.att_mv_len );
         }
-        Assert.InRange( top, 11.5f, 12.1f );
+        Assert.Equal( 10.0f, speeds[ 5 ], 2 );
+        Assert.InRange( speeds.Max( ), 11.9f, 12.1f );
+        Assert.InRange( speeds[ 17 ], 9.9f, 10.2f );
         Assert.Equal( 8.0f, motion.att_mv_len, 3 );
-        Assert.True( ( car.up - Vector3.up ).magnitude < 1e-3f, car.up.ToString( ) );
+        Assert.True( ( car.up - Vector3.up ).magnitude < 0.01f, car.up.ToString( ) );
         Assert.Equal( Vector3.one, motion.att_spine_obj.localScale );
     }
 

@@ -15,6 +15,7 @@ public class ShopTaskTest : GameTest
         Role car = LevelManager.Instance.att_role;
         Tap( "Button_Shop" );
         Assert.True( Active( "Shop-1/Node_Price" ) && !Active( "Shop-1/Image_Lock" ) );
+        Assert.Equal( "30", Text( "Shop-1/Node_Price/Text_Price" ) );
         Tap( "Shop-1" );
         Assert.Equal( new[ ] { "20", "20", "20", "20" }, GemLabels( ) );
         Assert.Equal( 20, PlayerDataManager.Instance.att_player_cur_diamond );
@@ -56,6 +57,7 @@ public class ShopTaskTest : GameTest
         Assert.True( Active( "Button_Challenge/Image_TiShi" ) );
         Tap( "Button_Challenge" );
         Assert.True( Active( "Task-1/Button_Skip" ) );
+        Assert.EndsWith( "(5/5)", Text( "Task-0/Text_Describe" ) );
         TapIn( "Task-0/Button_Get" );
         Assert.True( Active( "Task-0/Image_Geted" ) );
         Assert.False( Active( "Task-0/Button_Get" ) );
@@ -65,20 +67,23 @@ public class ShopTaskTest : GameTest
     }
 
     [Fact]
-    public void TheCurrentTaskIsSkippedForGemsOnly( )
+    public void TheCurrentTaskIsSkippedForGemsUnlockingTheNext( )
     {
-        PlayerPrefs.SetInt( "PLAYER_CUR_DIAMOND", 25 );
+        PlayerPrefs.SetInt( "PLAYER_CUR_DIAMOND", 45 );
         StartGame( );
         Tap( "Button_Challenge" );
         TapIn( "Task-0/Button_Skip" );
-        Assert.True( Active( "Task-0/Button_Get" ) );
-        Assert.True( Active( "Task-1/Button_Skip" ) );
-        Assert.Equal( new[ ] { "5", "5", "5", "5" }, GemLabels( ) );
         TapIn( "Task-1/Button_Skip" );
-        Assert.True( Active( "Task-1/Button_Skip" ) );
-        Assert.True( Active( "Task-2/Image_Lock" ) );
-        Assert.Equal( 1, PlayerDataManager.Instance.att_curtask_index );
-        Assert.Equal( 5, PlayerDataManager.Instance.att_player_cur_diamond );
+        Assert.True( Active( "Task-0/Button_Get" ) && Active( "Task-1/Button_Get" ) );
+        Assert.True( Active( "Task-2/Button_Skip" ) && !Active( "Task-2/Image_Lock" ) );
+        Assert.Equal( new[ ] { "0", "0", "0", "0" }, GemLabels( ) );
+        TapIn( "Task-1/Button_Get" );
+        Assert.True( Active( "Task-1/Image_Geted" ) && Active( "Task-0/Button_Get" ) );
+        Assert.Equal( 15, PlayerDataManager.Instance.att_player_cur_diamond );
+        TapIn( "Task-2/Button_Skip" );
+        Assert.True( Active( "Task-2/Button_Skip" ) && Active( "Task-3/Image_Lock" ) );
+        Assert.Equal( 2, PlayerDataManager.Instance.att_curtask_index );
+        Assert.Equal( 15, PlayerDataManager.Instance.att_player_cur_diamond );
     }
 
     [Fact]
@@ -122,12 +127,13 @@ public class ShopTaskTest : GameTest
         Assert.NotEqual( surface, fever );
         GameColorSys.Instance.setFeverVal( 0.5f );
         Near( Color.Lerp( surface, fever, 0.5f ), camera.backgroundColor );
+        GameColorSys.Instance.setFeverVal( 0 );
         GameColorSys.Instance.setSurfaceColorWithChnage( 1 );
         Assert.NotEqual( surface, camera.backgroundColor );
         GameColorSys.Instance.setFeverVal( 1 );
         Near( fever, camera.backgroundColor );
-        GameColorSys.Instance.setFeverVal( 0 );
         GameColorSys.Instance.setSurfaceColorWithChnage( 0 );
+        GameColorSys.Instance.setFeverVal( 0 );
         Near( surface, camera.backgroundColor );
     }
 
@@ -149,6 +155,11 @@ public class ShopTaskTest : GameTest
     {
         Color d = expected - actual;
         Assert.True( d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 1e-10f, expected + " != " + actual );
+    }
+
+    static string Text( string path )
+    {
+        return GameObject.Find( path ).GetComponent< Text >( ).text;
     }
 
     static bool Active( string path )

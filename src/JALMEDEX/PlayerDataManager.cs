@@ -1105,6 +1105,7 @@ namespace JALMEDEX
 						string t_sign_key = "SIGN_" + l_list [i].att_id;
 						string t_sign_value = EnumSignState.e_Ess_Lock.ToString();
 						PlayerPrefs.SetString (t_sign_key, t_sign_value);
+						l_list [i].att_state = EnumSignState.e_Ess_Lock;
 					}
 					m_cursign_index = 1;
 					PlayerPrefs.SetInt ("SIGNINDEX", m_cursign_index);
