@@ -14,7 +14,7 @@ public class JobTest : GameTest
     const float Tick = 1.0f / 30.0f;
 
     [Fact]
-    public void PlayerDataCallsKeepTheirBestsAndCountsAcrossARestart( )
+    public void TheLanguageTogglesWithItsMessageAndTextsComeInBoth( )
     {
         StartGame( );
         PlayerDataManager data = PlayerDataManager.Instance;
@@ -29,6 +29,13 @@ public class JobTest : GameTest
         Assert.Equal( "Tap to start", NumericalManager.Instance.GetLocalizationText( "Start", "Lang_EN" ) );
         Assert.Equal( "点击开始", NumericalManager.Instance.GetLocalizationText( "Start", "Lang_CN" ) );
         Assert.Equal( "", NumericalManager.Instance.GetLocalizationText( "Nope", "Lang_EN" ) );
+    }
+
+    [Fact]
+    public void PlayerDataCallsKeepTheirBestsAndCountsAcrossARestart( )
+    {
+        StartGame( );
+        PlayerDataManager data = PlayerDataManager.Instance;
         ShopNumerical vipSkin = NumericalManager.Instance.GetShopList( ).Find( s => s.att_type == EnumShopType.e_St_Type_5 );
         Assert.Equal( EnumShopState.e_Ss_CanNotBuy, vipSkin.att_state );
         data.setVip( true );
@@ -44,6 +51,7 @@ public class JobTest : GameTest
         data.setOneTime( 12.5f );
         Assert.Equal( 12.5f, data.setOneTime( 3.0f ) );
         Restart( );
+        data = PlayerDataManager.Instance;
         Assert.True( data.att_player_is_noads && data.att_player_is_vip );
         Assert.Equal( new[ ] { 2, 5, 1 }, new[ ] { data.att_player_ads_num, data.att_player_again_num, data.att_ouit_num } );
         Assert.Equal( 12.5f, data.att_player_one_time );
