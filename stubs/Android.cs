@@ -21,7 +21,8 @@ namespace UnityEngine
             switch (methodName)
             {
                 case "unityShowAd":
-                    // Answers at once that the ad was shown: "position|0".
+                    // Shows the ad (a log line) and answers at once that it was shown: "position|0".
+                    Debug.Log("ShowAd " + args[0]);
                     GameObject go = GameObject.Find((string)args[1]);
                     if (go != null)
                     {

@@ -234,6 +234,20 @@ public class JobTest : GameTest
         Assert.Empty( NumericalManager.Instance.GetShopList( ) );
     }
 
+    [Fact]
+    public void ResetClearsTimersSoundsAndPools( )
+    {
+        StartGame( );
+        bool fired = false;
+        TimerManager.Instance.AddTimer( 0.1f, false, 0, ( object[ ] param ) => fired = true );
+        AudioSource click = AudioManager.Instance.Play( "Audio/Click" );
+        GameManager.Instance.Reset( );
+        mHost.Wait( 0.5f );
+        Assert.False( fired );
+        Assert.True( click == null );
+        Assert.NotNull( ObjectPoolManager.Instance.GetPool( "Audio/Click" ).Spawn( ) );
+    }
+
     static bool CarTouchDown( )
     {
         FieldInfo field = typeof( Role ).GetField( "m_is_touchDown", BindingFlags.NonPublic | BindingFlags.Instance );

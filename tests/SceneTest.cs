@@ -23,8 +23,7 @@ public class SceneTest : GameTest
         Assert.All( chain, piece => Assert.Contains( piece.GetComponentsInChildren< Transform >( ), t => t.name == "Diamond(Clone)" ) );
         Assert.Equal( LevelManager.Instance.CurArticleUnit.ArticlePro.PlayerOrigin, GameObject.Find( "Car1(Clone)" ).transform.position );
         Assert.Contains( UnityEngine.Object.FindObjectsOfType< AudioSource >( ), a => a.gameObject.name == "Audio/BGM" && a.isPlaying && !a.mute );
-        IDictionary< string, Action< bool > > ads = ( IDictionary< string, Action< bool > > )typeof( MiliSdkUtil ).GetField( "callbackMap", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( MiliSdkUtil.GetInstance( ) );
-        Assert.Contains( "BannerAds", ads.Keys );
+        Assert.Contains( "Log: ShowAd BannerAds", mLog );
     }
 
     [Fact]
@@ -102,6 +101,44 @@ public class SceneTest : GameTest
         Tap( "Button_SetShock" );
         Assert.Equal( 0, PlayerPrefs.GetInt( "VOICE" ) + PlayerPrefs.GetInt( "SHOCK" ) );
         Assert.Equal( "IconSetSoundOpen IconSetShockOpen", Icons( ) );
+    }
+
+    [Fact]
+    public void TheIconLoadsTheGameAtOnce( )
+    {
+        mHost = new Host( );
+        mHost.Frame( );
+        Tap( "Button_Icon" );
+        Assert.Null( GameObject.Find( "ResourceLauncher" ) );
+        mHost.Frame( );
+        Assert.True( Window< WndHud >.Exist );
+    }
+
+    [Fact]
+    public void SetLangShowsTheTutorialPanelAndResetClearsTheSave( )
+    {
+        PlayerPrefs.SetInt( "PLAYER_CUR_DIAMOND", 40 );
+        StartGame( );
+        Tap( "Button_Set" );
+        Tap( "Button_SetLang" );
+        Assert.NotNull( GameObject.Find( "TeachPanel" ) );
+        Tap( "Button_Close" );
+        Tap( "Button_SetShock" );
+        Tap( "Button_Reset" );
+        Assert.Equal( 0, PlayerPrefs.GetInt( "PLAYER_CUR_DIAMOND" ) + PlayerPrefs.GetInt( "SHOCK" ) );
+        Assert.Equal( "", PlayerPrefs.GetString( "LANDTIME" ) );
+        Assert.Equal( "e_Task_Lock#0", PlayerPrefs.GetString( "TASK_2" ) );
+    }
+
+    [Fact]
+    public void TheVipWindowShowsTheBalanceAndCloses( )
+    {
+        PlayerPrefs.SetInt( "PLAYER_CUR_DIAMOND", 7 );
+        StartGame( );
+        Tap( "Button_Vip" );
+        Assert.Equal( "7", GameObject.Find( "WndVIP/Text_Diamond" ).GetComponent< Text >( ).text );
+        Tap( "Button_Close" );
+        Assert.Null( GameObject.Find( "WndVIP" ) );
     }
 
     [Fact]
