@@ -276,12 +276,9 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled { get { return mOnEnabled; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public static void print(object message) { Debug.Log(message); }
     }
 }
