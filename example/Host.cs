@@ -92,6 +92,21 @@ public sealed class Host
         return true;
     }
 
+    /// <summary>
+    /// Types the text into the active input field of that name; false when there is none
+    /// </summary>
+    public bool Type( string name, string text )
+    {
+        InputField field = UnityEngine.Object.FindObjectsOfType< InputField >( ).FirstOrDefault( f => f.gameObject.name == name && f.gameObject.activeInHierarchy );
+        if( field == null )
+        {
+            return false;
+        }
+        field.text = text;
+        Frame( );
+        return true;
+    }
+
     public void Down( )
     {
         mNextPhase = TouchPhase.Began;
@@ -145,6 +160,9 @@ public sealed class Host
                 return "";
             case "tap":
                 return Tap( arg ) ? "" : "no active button named '" + arg + "'\n";
+            case "type":
+                string[] typed = ( arg + " " ).Split( ' ', 2 );
+                return Type( typed[ 0 ], typed[ 1 ].Trim( ) ) ? "" : "no active input field named '" + typed[ 0 ] + "'\n";
             case "down":
                 Down( );
                 return "";
@@ -163,7 +181,7 @@ public sealed class Host
             case "quit":
                 return null;
             default:
-                return "unknown line '" + line.Trim( ) + "': tap NAME, down, up, wait SECONDS, show, quit\n";
+                return "unknown line '" + line.Trim( ) + "': tap NAME, type NAME TEXT, down, up, wait SECONDS, show, quit\n";
         }
     }
 
