@@ -105,6 +105,13 @@ public class ShopTaskTest : GameTest
         Tap( "Button_Shop" );
         int skin = NumericalManager.Instance.GetShopList( ).FindIndex( s => s.att_type == EnumShopType.e_St_Type_3 );
         Assert.False( Active( "Shop-" + skin + "/Image_Lock" ) );
+        Role car = LevelManager.Instance.att_role;
+        Tap( "Shop-" + skin );
+        Assert.Equal( EnumShopState.e_Ss_NoSelected.ToString( ), PlayerPrefs.GetString( "SHOP_" + NumericalManager.Instance.GetShopList( )[ skin ].att_id ) );
+        Tap( "Shop-" + skin );
+        Assert.True( Active( "Shop-" + skin + "/Image_Selected" ) );
+        Assert.Equal( skin, PlayerPrefs.GetInt( "SHOPINDEX" ) );
+        Assert.NotSame( car, LevelManager.Instance.att_role );
     }
 
     [Fact]

@@ -997,7 +997,14 @@ namespace JALMEDEX
 					break;
 
 				case EnumShopType.e_St_Type_3:
+					if (m_first_five) {
+						l_list [index].att_state = EnumShopState.e_Ss_NoSelected;
+						PlayerPrefs.SetString ("SHOP_" + l_list [index].att_id, l_list [index].att_state.ToString ());
 
+						if (Window<WndShop>.Exist) {
+							Window<WndShop>.Instance.att_item_shop_list [index].setItemShopState (l_list [index].att_state);
+						}
+					}
 					break;
 
 				case EnumShopType.e_St_Type_4:
