@@ -6,7 +6,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool loop;
-        public float volume = 1f;
         public bool playOnAwake = true;
         bool mPlaying;
         int mStartFrame;

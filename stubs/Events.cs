@@ -11,8 +11,6 @@ namespace UnityEngine.Events
         List<UnityAction> mCalls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { mCalls.Add(call); }
-        public void RemoveListener(UnityAction call) { mCalls.Remove(call); }
-        public void RemoveAllListeners() { mCalls.Clear(); }
 
         public void Invoke()
         {
@@ -28,8 +26,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> mCalls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { mCalls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { mCalls.Remove(call); }
-        public void RemoveAllListeners() { mCalls.Clear(); }
 
         public void Invoke(T0 arg0)
         {

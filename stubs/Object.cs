@@ -30,14 +30,10 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return Alive(o); }
 
         public override bool Equals(object o) { return (o == null || o is Object) && this == (Object)o; }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
 
         // The live components of type T on active objects, in creation order.
@@ -76,8 +72,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -110,8 +104,6 @@ namespace UnityEngine
                 Engine.RefreshTree(this);
             }
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -201,7 +193,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
         public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
 
         // An active scene object by name, or by a path of names ("Canvas/Button").
@@ -243,17 +234,8 @@ namespace UnityEngine
             set { mGameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return mGameObject.tag; }
-            set { mGameObject.tag = value; }
-        }
-
-        public bool CompareTag(string t) { return mGameObject.tag == t; }
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
     }
 

@@ -4,14 +4,11 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform;
-        public Collider collider;
-        public Vector3 point;
         public Vector2 textureCoord;
     }
 
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
     }
 

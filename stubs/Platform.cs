@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -29,11 +29,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+        F1 = 282, F2, F3
     }
 
     public static class Input
@@ -145,11 +141,6 @@ namespace UnityEngine
     {
         static readonly string[] sBuiltIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
 
-        public int value;
-
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-
         public static string LayerToName(int layer)
         {
             if (layer < 0 || layer > 31)
@@ -253,19 +244,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-        public static bool HasKey(string key) { return Values().ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Values().Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values().Clear();
-            Save();
-        }
     }
 
     public class GUIStyleState
@@ -290,9 +268,6 @@ namespace UnityEngine
 
     public class AsyncOperation
     {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }
 

@@ -28,7 +28,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public int sortingOrder;
         public Material sharedMaterial;
 
@@ -44,7 +43,6 @@ namespace UnityEngine
                 }
                 return sharedMaterial;
             }
-            set { sharedMaterial = value; }
         }
     }
 
@@ -53,7 +51,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class LineRenderer : Renderer
@@ -72,7 +69,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { mPositions[index] = position; }
-        public Vector3 GetPosition(int index) { return mPositions[index]; }
     }
 
     public class TrailRenderer : Renderer
@@ -85,7 +81,7 @@ namespace UnityEngine
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 1f);
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceCamera }
 
     public class Canvas : Behaviour
     {
@@ -107,8 +103,7 @@ namespace UnityEngine
     {
         // Set from a view: +ParticleSystem duration=1.5 startDelay=0.5
         float duration = 5f;
-        float startDelay;
-        bool mPlaying;
+        float startDelay = 0f;
 
         public struct MainModule
         {
@@ -116,14 +111,12 @@ namespace UnityEngine
 
             internal MainModule(ParticleSystem system) { mSystem = system; }
 
-            public float duration { get { return mSystem.duration; } set { mSystem.duration = value; } }
-            public float startDelayMultiplier { get { return mSystem.startDelay; } set { mSystem.startDelay = value; } }
+            public float duration { get { return mSystem.duration; } }
+            public float startDelayMultiplier { get { return mSystem.startDelay; } }
         }
 
         public MainModule main { get { return new MainModule(this); } }
-        public bool isPlaying { get { return mPlaying; } }
 
-        public void Play() { mPlaying = true; }
-        public void Stop() { mPlaying = false; }
+        public void Play() { }
     }
 }

@@ -37,9 +37,6 @@ namespace UnityEngine
     {
         static Dictionary<string, Object> sCache = new Dictionary<string, Object>();
 
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         public static Object Load(string path, Type type)
         {
             type = type ?? typeof(Object);

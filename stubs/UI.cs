@@ -11,7 +11,6 @@ namespace UnityEngine.UI
         public Material material
         {
             get { return mMaterial != null ? mMaterial : (mMaterial = new Material()); }
-            set { mMaterial = value; }
         }
 
         public RectTransform rectTransform
