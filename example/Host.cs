@@ -78,11 +78,19 @@ public sealed class Host
     }
 
     /// <summary>
+    /// The component of that type on the active object of that name; null when there is none
+    /// </summary>
+    static T FindActive< T >( string name ) where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType< T >( ).FirstOrDefault( c => c.gameObject.name == name && c.gameObject.activeInHierarchy );
+    }
+
+    /// <summary>
     /// Taps the active button of that name; false when there is none
     /// </summary>
     public bool Tap( string name )
     {
-        Button button = UnityEngine.Object.FindObjectsOfType< Button >( ).FirstOrDefault( b => b.gameObject.name == name && b.gameObject.activeInHierarchy );
+        Button button = FindActive< Button >( name );
         if( button == null )
         {
             return false;
@@ -97,7 +105,7 @@ public sealed class Host
     /// </summary>
     public bool Type( string name, string text )
     {
-        InputField field = UnityEngine.Object.FindObjectsOfType< InputField >( ).FirstOrDefault( f => f.gameObject.name == name && f.gameObject.activeInHierarchy );
+        InputField field = FindActive< InputField >( name );
         if( field == null )
         {
             return false;
