@@ -34,9 +34,15 @@ public class LogScrollView : MonoBehaviour {
 
 	/// <summary>
 	/// Static, so one file writer is shared by all instances; only the first Start opens it and any
-	/// OnDestroy closes it.
+	/// OnDestroy closes it. It is synchronized, since log may run on several threads at once.
 	/// </summary>
-	private static StreamWriter sm_fileWriter = null;
+	private static TextWriter sm_fileWriter = null;
+	/// <summary>
+	/// Set while log warns that the writer is missing; the warning comes back through log, which
+	/// then does not warn again.
+	/// </summary>
+	[System.ThreadStatic]
+	private static bool sm_isWarning;
 
 	private class LogTypeAndStr {
 		public LogType m_logType = LogType.Log;
@@ -112,8 +118,10 @@ public class LogScrollView : MonoBehaviour {
 			if (sm_fileWriter != null) { 
 				sm_fileWriter.WriteLine(str);
 				sm_fileWriter.Flush();
-			} else {
+			} else if (!sm_isWarning) {
+				sm_isWarning = true;
 				Debug.LogWarning("sm_fileWriter != null");
+				sm_isWarning = false;
 			}
 		}
 	}
@@ -310,7 +318,7 @@ public class LogScrollView : MonoBehaviour {
 			// Append mode with FileShare.ReadWrite keeps logs from earlier runs and lets other
 			// readers open the file while it is being written.
 			FileStream fliestream= new FileStream (fileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
-			sm_fileWriter = new StreamWriter(fliestream, Encoding.UTF8);
+			sm_fileWriter = TextWriter.Synchronized(new StreamWriter(fliestream, Encoding.UTF8));
 		} else {
 			Debug.LogError("创建日志文件失败");
 		}

@@ -58,6 +58,9 @@ public class MiliSdkUtil : MonoBehaviour {
             }
         } catch (Exception e) {
             Debug.LogError("Unity-ShowAD:" + e);
+            if (callback != null) {
+                callback(false);
+            }
         }
 	}
 

@@ -35,7 +35,7 @@ public class TeachingMask : MonoBehaviour {
 		Vector3 pos = new Vector3(x,y,0);
 
 		Vector2 result = Vector2.zero;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, pos, canvas.GetComponent<Camera>(), out result);
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, pos, canvas.worldCamera, out result);
 
 		pos = new Vector4(result.x, result.y, 0, 0);
 	
@@ -50,7 +50,7 @@ public class TeachingMask : MonoBehaviour {
 	Vector2 WordToCanvasPos(Canvas canvas, Vector3 world)
 	{
 		Vector2 result = Vector2.zero;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, world, canvas.GetComponent<Camera>(), out result);
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, world, canvas.worldCamera, out result);
 		
 		return result ;
 	}

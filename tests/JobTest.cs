@@ -82,6 +82,8 @@ public class JobTest : GameTest
         Assert.False( jump.isPlaying );
         mHost.Frame( );
         Assert.False( jump.gameObject.activeSelf );
+        AudioManager.Instance.Destroy( );
+        Assert.True( AudioManager.Instance.PlayBgm( "Audio/Die" ).gameObject.activeSelf );
     }
 
     [Fact]

@@ -32,6 +32,15 @@ public class ToolTest : GameTest
         Assert.Equal( new[ ] { "Warning : two\n", "Error : three\n" }, rows.Select( r => r.text ) );
         Assert.Equal( new[ ] { Color.yellow, Color.red }, rows.Select( r => r.color ) );
         Assert.Equal( new[ ] { 0.0f, -20.0f }, rows.Select( r => r.transform.localPosition.y ) );
+        GameObject other = UnityEngine.Object.Instantiate( view );
+        Engine.Frame( Tick );
+        UnityEngine.Object.Destroy( other );
+        Engine.Frame( Tick );
+        log.m_isWriteLogToFile = true;
+        Debug.Log( "four" );
+        Engine.Frame( Tick );
+        rows = log.m_contentRectTran.GetComponentsInChildren< Text >( );
+        Assert.Equal( new[ ] { "Log : four\n", "Warning : sm_fileWriter != null\n" }, rows.Select( r => r.text ) );
     }
 
     [Fact]

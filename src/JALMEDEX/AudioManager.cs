@@ -105,6 +105,7 @@ namespace JALMEDEX
             {
                 // The music source goes back to its pool the same way, by its GameObject name.
                 ObjectPoolManager.Instance.GetPool( mBgmSource.gameObject.name ).Unspawn( mBgmSource.gameObject );
+                mBgmSource = null;
             }
         }
         /// <summary>

@@ -91,7 +91,7 @@ namespace JALMEDEX
             //获取本关卡属性
             LevelProperty lp = Singleton<PropertyManager>.Instance.GetLevelPro();
             //获取初始文物
-            int temp_index = Random.Range(0, lp.InitArticleIdList.Count - 1);
+            int temp_index = Random.Range(0, lp.InitArticleIdList.Count);
             int article_id = System.Convert.ToInt32(lp.InitArticleIdList[temp_index]);
    
             //第一文物编号
@@ -153,7 +153,7 @@ namespace JALMEDEX
             //获取本关卡属性
             LevelProperty lp = Singleton<PropertyManager>.Instance.GetLevelPro();
             //获取初始文物
-            int temp_index = Random.Range(0, lp.InitArticleIdList.Count - 1);
+            int temp_index = Random.Range(0, lp.InitArticleIdList.Count);
             int article_id = System.Convert.ToInt32(lp.InitArticleIdList[temp_index]);
 
             //第一文物编号
@@ -172,7 +172,7 @@ namespace JALMEDEX
             m_curArticleUnit = m_articleUnitList[0];
             m_curIndex = 0;
 
-            // Relies on m_gosign_pool set by BuildLevel; the previous sign was unspawned by
+            // Relies on m_gosign_pool set by BuildLevel; the previous sign is unspawned by
             // startLevel's timer.
             m_gosign_obj = m_gosign_pool.Spawn(true);
             m_gosign_obj.transform.position = new Vector3(article_pro.PlayerOrigin.x, article_pro.PlayerOrigin.y - 1f, article_pro.PlayerOrigin.z);
@@ -188,9 +188,10 @@ namespace JALMEDEX
             m_role.activate();
 
             // The start sign is returned to its pool 2.5 seconds after the run starts.
+            GameObject gosign_obj = m_gosign_obj;
             Singleton<TimerManager>.Instance.AddTimer(2.5f, false, 0, (object[] param) =>
             {
-                m_gosign_pool.Unspawn(m_gosign_obj);
+                m_gosign_pool.Unspawn(gosign_obj);
 
             });
         }

@@ -391,9 +391,8 @@ namespace JALMEDEX
                 m_trackObj = m_roleEffect.loadTrack(m_roleMotion.att_spine_obj.gameObject, m_pro_data.att_track_pos);
               }
 
-              // Null means nothing was under the role before, as right after reset, so no timing
-              // starts then.
-              if (m_curRoadType != EnumRoadType.e_ErtType_Null)
+              // Timing starts once, on entering the curve.
+              if (m_curRoadType != EnumRoadType.e_ErtType_Curve)
               {
                 openPerfactTiming();
               }   

@@ -121,6 +121,10 @@ namespace JALMEDEX
         public void PlayEffectInWorld( string name, bool pool, Vector3 pos, Quaternion rotation, bool effectPool, float deTime, bool active = true )
         {
             GameObject effectObj = LoadEffectObj( name, pool, active );
+            if( effectObj == null )
+            {
+                return;
+            }
             UEffect effect = effectObj.GetComponent< UEffect >( );
             if( effect == null )
             {
@@ -152,6 +156,10 @@ namespace JALMEDEX
         public void PlayEffectRelativeToUnit( string name, bool pool, GameObject unit, float angle, float dis, Vector3 position, Vector3 rotation, bool effectPool, float deTime, bool active = true )
         {
             GameObject effectObj = LoadEffectObj( name, pool, active );
+            if( effectObj == null )
+            {
+                return;
+            }
             UEffect effect = effectObj.GetComponent< UEffect >( );
             if( effect == null )
             {
@@ -192,6 +200,10 @@ namespace JALMEDEX
         public void PlayEffectPosIsDummy(string name, bool pool, GameObject dummy, Quaternion rotation, bool effectPool, float deTime, bool active = true)
         {
             GameObject effectObj = LoadEffectObj( name, pool, active );
+            if( effectObj == null )
+            {
+                return;
+            }
             UEffect effect = effectObj.GetComponent< UEffect >( );
             if( effect == null )
             {
@@ -224,6 +236,10 @@ namespace JALMEDEX
         public UEffect PlayEffectInDummy( string name, bool pool, GameObject dummy, bool effectPool, float deTime, bool active = true, Action< UEffect > finishHandler = null, Timer.TimerAction finishTimerHandler = null )
         {
             GameObject effectObj = LoadEffectObj( name, pool, active );
+            if( effectObj == null )
+            {
+                return null;
+            }
             UEffect effect = effectObj.GetComponent< UEffect >( );
             if( effect == null )
             {

@@ -46,8 +46,8 @@ namespace JALMEDEX
             for (int i = 0; i < spriteNames.Length; ++i)
             {
                 Sprite sp_perfact = (Singleton<ResourceManager>.Instance.LoadObject("UI/Texture/" + spriteNames[i], typeof(Sprite))) as Sprite;
-                // Add throws on a duplicate key; this map is not cleared in OnClose, so a second
-                // OnOpen would throw.
+                // Add throws on a duplicate key; OnClose clears this map, so a second OnOpen starts
+                // empty.
                 m_perfect_sprites.Add(spriteNames[i], sp_perfact);
             }
             //商店滚动列表
@@ -76,6 +76,7 @@ namespace JALMEDEX
                     Singleton<ResourceManager>.Instance.UnloadAsset(item.Value);
                 }
             }
+            m_perfect_sprites.Clear();
         }
 
         protected override void OnShow()
