@@ -24,14 +24,7 @@ public class SceneTest : GameTest
         Assert.Equal( LevelManager.Instance.CurArticleUnit.ArticlePro.PlayerOrigin, GameObject.Find( "Car1(Clone)" ).transform.position );
         Assert.Contains( UnityEngine.Object.FindObjectsOfType< AudioSource >( ), a => a.gameObject.name == "Audio/BGM" && a.isPlaying && !a.mute );
         Assert.Contains( "Log: ShowAd BannerAds", mLog );
-        UnityEngine.Random.InitState( 0 );
-        HashSet< int > firsts = new HashSet< int >( );
-        for( int i = 0; i < 6; i++ )
-        {
-            Restart( );
-            firsts.Add( LevelManager.Instance.CurArticleUnit.ArticlePro.ID );
-        }
-        Assert.Equal( PropertyManager.Instance.GetLevelPro( ).InitArticleIdList.Count, firsts.Count );
+        AssertEachInitialArticleComesFirst( Restart );
     }
 
     [Fact]
@@ -90,16 +83,12 @@ public class SceneTest : GameTest
         Assert.Equal( "e_Task_UnFinished#0", PlayerPrefs.GetString( "TASK_2" ) );
         Assert.Equal( 1, PlayerPrefs.GetInt( "TASKINDEX" ) );
         Assert.NotNull( GameObject.Find( "Image_TiShi" ) );
-        UnityEngine.Random.InitState( 0 );
-        HashSet< int > firsts = new HashSet< int >( );
-        for( int i = 0; i < 6; i++ )
+        AssertEachInitialArticleComesFirst( ( ) =>
         {
             Tap( "Button_Start" );
             mHost.Frame( );
             Tap( "Button_Again" );
-            firsts.Add( LevelManager.Instance.CurArticleUnit.ArticlePro.ID );
-        }
-        Assert.Equal( PropertyManager.Instance.GetLevelPro( ).InitArticleIdList.Count, firsts.Count );
+        } );
     }
 
     [Fact]
@@ -172,6 +161,21 @@ public class SceneTest : GameTest
         PlayerPrefs.SetString( "LANDTIME", DateTime.Now.AddDays( -1 ).ToString( ) );
         Restart( );
         Assert.NotNull( GameObject.Find( "WndSignIn/Button_Item#1" ) );
+    }
+
+    /// <summary>
+    /// Rebuilds the level six times on a fixed seed: each initial article must come first at least once
+    /// </summary>
+    static void AssertEachInitialArticleComesFirst( Action rebuild )
+    {
+        UnityEngine.Random.InitState( 0 );
+        HashSet< int > firsts = new HashSet< int >( );
+        for( int i = 0; i < 6; i++ )
+        {
+            rebuild( );
+            firsts.Add( LevelManager.Instance.CurArticleUnit.ArticlePro.ID );
+        }
+        Assert.Equal( PropertyManager.Instance.GetLevelPro( ).InitArticleIdList.Count, firsts.Count );
     }
 
     /// <summary>
