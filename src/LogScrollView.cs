@@ -133,7 +133,7 @@ public class LogScrollView : MonoBehaviour {
 	private void addLogText(object param) {
 		LogTypeAndStr lts = (LogTypeAndStr)param;
 
-		GameObject textObj = Object.Instantiate(this.m_logTextTemp.gameObject) as GameObject;
+		GameObject textObj = Object.Instantiate(this.m_logTextTemp.gameObject);
 		textObj.SetActive(true);
 		RectTransform textObjRectTran = textObj.GetComponent<RectTransform>();
 		Text textObjText = textObj.GetComponent<Text>();

@@ -24,7 +24,7 @@ namespace JALMEDEX
 			m_wnd_shop = wnd;
 			m_index = index;
 
-			m_item_obj = GameObject.Instantiate (Singleton<ResourceManager>.Instance.LoadGameObject ("UI/ItemShop")) as GameObject;
+			m_item_obj = GameObject.Instantiate (Singleton<ResourceManager>.Instance.LoadGameObject ("UI/ItemShop"));
 			m_item_obj.name = name;
 			Helper.AddChild (m_item_obj, parent);
 
@@ -49,7 +49,7 @@ namespace JALMEDEX
 			l_rt.localScale = Vector3.one * shop.att_sImageScale;
 
 			// 皮肤预览
-			GameObject l_preview = GameObject.Instantiate (Singleton<ResourceManager>.Instance.LoadGameObject (shop.att_prefab)) as GameObject;
+			GameObject l_preview = GameObject.Instantiate (Singleton<ResourceManager>.Instance.LoadGameObject (shop.att_prefab));
 			Helper.AddChild (l_preview, m_item_obj);
 			l_preview.transform.localPosition = new Vector3 (0.0f, shop.att_prefabPos, 0.0f);
 			l_preview.transform.localScale = Vector3.one * shop.att_prefabScale;

@@ -20,7 +20,7 @@ namespace JALMEDEX
 		{
 			m_index = index;
 
-			m_item_obj = GameObject.Instantiate (Singleton<ResourceManager>.Instance.LoadGameObject ("UI/ItemTask")) as GameObject;
+			m_item_obj = GameObject.Instantiate (Singleton<ResourceManager>.Instance.LoadGameObject ("UI/ItemTask"));
 			m_item_obj.name = name;
 			Helper.AddChild (m_item_obj, parent);
 

@@ -132,8 +132,8 @@ namespace JALMEDEX
             GameColorSys.Instance.setSurfaceColorWithChnage(m_bg_corN);
 
             //创建fever贴图
-            GameObject _feverTextureobj = Singleton<ResourceManager>.Instance.LoadGameObject("Player/FeverTx") as GameObject;
-            m_feverTextureObj = GameObject.Instantiate(_feverTextureobj) as GameObject;
+            GameObject _feverTextureobj = Singleton<ResourceManager>.Instance.LoadGameObject("Player/FeverTx");
+            m_feverTextureObj = GameObject.Instantiate(_feverTextureobj);
             m_feverTexture = m_feverTextureObj.GetComponent<FeverTexture>();
         }
 

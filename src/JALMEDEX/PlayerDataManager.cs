@@ -1228,7 +1228,7 @@ namespace JALMEDEX
 			string l_lang = PlayerPrefs.GetString ("LANGUAGE");
 			if (string.IsNullOrEmpty (l_lang)) {
 				m_cur_language = "Lang_CN";
-				PlayerPrefs.SetString ("LANGUAGE", m_cur_language.ToString ());
+				PlayerPrefs.SetString ("LANGUAGE", m_cur_language);
 			} else {
 				m_cur_language = l_lang;  
 			}

@@ -22,7 +22,7 @@ namespace JALMEDEX
 
       m_e_foot = Helper.Find(owner.transform, "FootEffect", true).gameObject;
 
-      m_track = ResourceManager.Instance.LoadGameObject("Fx/" + name) as GameObject;
+      m_track = ResourceManager.Instance.LoadGameObject("Fx/" + name);
     }
 
     public void DestroyTrack() {

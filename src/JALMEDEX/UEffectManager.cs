@@ -101,7 +101,7 @@ namespace JALMEDEX
             }
             else
             {
-                GameObject asset = ResourceManager.Instance.LoadGameObject( name ) as GameObject;
+                GameObject asset = ResourceManager.Instance.LoadGameObject( name );
 
                 if( asset == null )
                 {
@@ -111,7 +111,7 @@ namespace JALMEDEX
                     return null;
                 }
 
-                obj = MonoBehaviour.Instantiate( asset ) as GameObject;
+                obj = MonoBehaviour.Instantiate( asset );
                 obj.SetActive( active );
             }
 
