@@ -147,7 +147,7 @@ namespace JALMEDEX
             {
                 // Destroy, not Dispose, so diamonds go back to their pool and the pieces can be
                 // rebuilt.
-                m_articleUnitList[i].Destroy(); ;
+                m_articleUnitList[i].Destroy();
             }
             m_articleUnitList.Clear();
             //获取本关卡属性
@@ -312,7 +312,6 @@ namespace JALMEDEX
             m_articleUnitList.RemoveAt(0);
 
             LevelProperty lp = Singleton<PropertyManager>.Instance.GetLevelPro();
-            Vector3 rootPoint = lp.RootPos;
             // The offset is taken from index 1 after the removal, which is the piece the player is
             // currently on.
             Vector3 unitMinus = lp.RootPos - m_articleUnitList[1].ArtObj.transform.position;

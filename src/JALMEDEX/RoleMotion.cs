@@ -382,11 +382,8 @@ namespace JALMEDEX
         public void setSprint(ArticleAttribute curRoad)
         {
             m_a_forward_len = m_pro_data.att_sprint_speed;
-            //选手此时位置
-            float fRolePosZ = m_role_obj.transform.position.z;
-            // Forces every position in this method into the Z = 0 plane, so the distance is purely
-            // XY.
-            fRolePosZ = 0;
+            // Every position in this method lies in the Z = 0 plane, so the distance is purely XY.
+            float fRolePosZ = 0;
             //该路面板块结束点位置
             Vector3 fRoad_LFoment = curRoad.GetDir() * (curRoad.gameObject.transform.localScale.y * 0.5f);
             Vector3 fRoadPos = new Vector3(curRoad.gameObject.transform.position.x, curRoad.gameObject.transform.position.y, fRolePosZ) +

@@ -33,8 +33,6 @@ namespace JALMEDEX
         private Sprite[] m_perfect_sprites = new Sprite[10];
         private PerfactTime m_pt = null;
 
-        private Button m_button_JsAds = null;
-
         private GameObject m_time_obj = null;
 
         private Image m_image_LogoEn = null;
@@ -184,9 +182,6 @@ namespace JALMEDEX
             m_jsAds_btn = GetButton("Button_JsAds");
             //lvup
             m_lvUpFront = GetSpine("Spine_LvUpFront");
-            // Holds the same button as m_jsAds_btn; one is used to show it on settlement, the
-            // other to hide it when the countdown ends.
-            m_button_JsAds = GetButton("Button_JsAds");
 
             m_image_LogoEn = GetImage("Image_LogoEn");
             m_image_LogoCn = GetImage("Image_LogoCn");
@@ -423,7 +418,7 @@ namespace JALMEDEX
                 // withdrawn.
                 case "daojishi":
                     mAnim.Play("Null");
-                    m_button_JsAds.gameObject.SetActive(false);
+                    m_jsAds_btn.gameObject.SetActive(false);
                     break;
             }
         }

@@ -65,11 +65,9 @@ namespace JALMEDEX
             if (PlayerDataManager.Instance.haveFinishTask(out finishTaskIndex))
             {
                 //如果有任务完成
-                List<PlayerTaskNumerical> taskList = Singleton<NumericalManager>.Instance.GetTaskList();
-                int ft_index = finishTaskIndex;
                 // Offset per row is cell height plus spacing, e.g. cell 100 and spacing 10 with
                 // index 3 gives 330.
-                m_grid_tra.anchoredPosition = new Vector2(0, (m_task_grid.cellSize.y + m_task_grid.spacing.y) * ft_index);
+                m_grid_tra.anchoredPosition = new Vector2(0, (m_task_grid.cellSize.y + m_task_grid.spacing.y) * finishTaskIndex);
             }
             else {
                 //如果没有任务完成
