@@ -176,13 +176,12 @@ public class testRotation : MonoBehaviour
             m_pointPos = transform.position + new Vector3(turnDir.x * 300, turnDir.y * 300, transform.position.z);
             m_selfPos = transform.position + new Vector3(transform.up.x * 1000, transform.up.y * 1000, transform.position.z);
 
-            // The names are swapped: pointDir is the current facing and selfDir the random target.
-            Vector3 pointDir = (m_selfPos - transform.position).normalized;
-            Vector3 selfDir = (m_pointPos - transform.position).normalized;
+            Vector3 selfDir = (m_selfPos - transform.position).normalized;
+            Vector3 pointDir = (m_pointPos - transform.position).normalized;
 
             if (pointDir != selfDir)
             {
-                Vector3 crPoint = Vector3.Cross(pointDir, selfDir);
+                Vector3 crPoint = Vector3.Cross(selfDir, pointDir);
                 // The sign of the cross product's z says which side of the facing the target lies
                 // on, which picks a fixed 30-degree turn of the node that way.
                 if (crPoint.z < 0)

@@ -126,8 +126,7 @@ namespace JALMEDEX
 			#endregion
 			
 			#region 测试
-			// The early-quit counter is loaded by the method named loadTest.
-			loadTest ();
+			loadOuitNum ();
 			#endregion
 
 			#region 教学局数
@@ -209,7 +208,7 @@ namespace JALMEDEX
 			#endregion
 
 			#region 测试
-				resetTest();
+				resetOuitNum();
 			#endregion
 
 			#region 教学局数
@@ -1325,12 +1324,12 @@ namespace JALMEDEX
 		}
 
 		// 提前离开次数
-		private void loadTest(){
+		private void loadOuitNum(){
 			m_ouit_num = PlayerPrefs.GetInt ("OUIT_NUM");
 		}
 
 		// 提前离开次数
-		private void resetTest(){
+		private void resetOuitNum(){
 			m_ouit_num = 0;
 			PlayerPrefs.SetInt ("OUIT_NUM", m_ouit_num);
 		}

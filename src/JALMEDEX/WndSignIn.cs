@@ -14,7 +14,7 @@ namespace JALMEDEX
         /// <summary>
         /// Diamond start positions for the five sign-in rows, top to bottom.
         /// </summary>
-        static Vector2[] msControlType = new Vector2[] { new Vector2(0,234),new Vector2(0,124),new Vector2(0,13),new Vector2(0,-101),new Vector2(0,-227) };
+        static Vector2[] msZuanshiPos = new Vector2[] { new Vector2(0,234),new Vector2(0,124),new Vector2(0,13),new Vector2(0,-101),new Vector2(0,-227) };
         private Sprite[] m_perfect_sprites = new Sprite[2];
         #region UI窗口静态函数
         public override string PrefabName
@@ -48,7 +48,7 @@ namespace JALMEDEX
             m_motion = m_node_zuanshi.GetComponent<SignInZsMotion>();
             // The sign index is 1-based, so row 1 maps to position 0; an index of 0 or above 5
             // would be out of range.
-            m_node_zuanshi.anchoredPosition = msControlType[(PlayerDataManager.Instance.att_cursign_index - 1)];
+            m_node_zuanshi.anchoredPosition = msZuanshiPos[(PlayerDataManager.Instance.att_cursign_index - 1)];
             m_node_zuanshi.gameObject.SetActive(false);
         }
 
