@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Random=JALMEDEX.MathFunc.Random;
 
 namespace JALMEDEX
 {    

@@ -53,11 +53,4 @@ namespace JALMEDEX.MathFunc
             return new Quaternion( ( m.m02 + m.m20 ) / t, ( m.m12 + m.m21 ) / t, 0.25f * t, ( m.m10 - m.m01 ) / t );
         }
     }
-
-    /// <summary>
-    /// 随机数（只有GameManager.cs的别名引用）
-    /// </summary>
-    public static class Random
-    {
-    }
 }
