@@ -11,7 +11,7 @@ using Xunit;
 
 public class JobTest : GameTest
 {
-    const float Tick = 1.0f / 30.0f;
+    const float Tick = Host.FrameTime;
 
     [Fact]
     public void TheLanguageTogglesWithItsMessageAndTextsComeInBoth( )

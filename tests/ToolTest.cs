@@ -8,7 +8,7 @@ using Xunit;
 
 public class ToolTest : GameTest
 {
-    const float Tick = 1.0f / 30.0f;
+    const float Tick = Host.FrameTime;
 
     [Fact]
     public void TheLogViewAddsAColouredRowPerLogAndTrimsTheOldest( )
