@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The jobs, each played through the scene the example builds
+/// What a player does, each played through the scene the example builds
 /// </summary>
 public class SceneTest : GameTest
 {

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTest : GameTest
+public class SystemTest : GameTest
 {
     const float Tick = Host.FrameTime;
 
