@@ -52,7 +52,7 @@ namespace JALMEDEX
                     // Background music obeys both the global mute and the music mute, and the
                     // playing source is updated at once. Sound effects only pick up mute changes
                     // in Update.
-                    mBgmSource.mute = mMute || mMuteOfMusic ? true: false;
+                    mBgmSource.mute = mMute || mMuteOfMusic;
                 }
             }
         }
@@ -123,7 +123,7 @@ namespace JALMEDEX
             {
                 foreach( AudioSource audioSource in pair.Value )
                 {
-                    audioSource.mute = mMute || mMuteOfAudioEffect ? true: false;
+                    audioSource.mute = mMute || mMuteOfAudioEffect;
                     // Any source that is not playing is released this frame. That covers sounds
                     // that finished and sounds halted by Stop.
                     if( !audioSource.isPlaying )
@@ -206,7 +206,7 @@ namespace JALMEDEX
             obj.name = name;
 
             AudioSource audioSource = obj.GetComponent< AudioSource >( );
-            audioSource.mute = mMute || mMuteOfMusic ? true: false;
+            audioSource.mute = mMute || mMuteOfMusic;
 
             // The new source is spawned and muted before the old one is stopped and returned.
             if( mBgmSource != null )
@@ -254,7 +254,7 @@ namespace JALMEDEX
             obj.name = name;
 
             AudioSource audioSource = obj.GetComponent< AudioSource >( );
-            audioSource.mute = mMute || mMuteOfAudioEffect ? true: false;
+            audioSource.mute = mMute || mMuteOfAudioEffect;
             
             // The source is tracked only after Play. Once it stops playing, the next Update
             // returns it to the pool.

@@ -36,7 +36,7 @@ namespace JALMEDEX
             {
                 // Inactive diamonds were already eaten and returned to the pool by eatUpDiamond,
                 // so they are skipped to avoid returning them twice.
-                if (dList[j].gameObject.activeSelf == true)
+                if (dList[j].gameObject.activeSelf)
                 {
                     // Moved to the origin before unspawning, as eatUpDiamond also does.
                     dList[j].transform.position = Vector3.zero;

@@ -151,7 +151,7 @@ namespace JALMEDEX
                         {
                             // The hint is re-evaluated only when currently hidden; a visible hint
                             // stays as it is.
-                            if (Window<WndHud>.Instance.att_image_tishi.gameObject.activeSelf == false)
+                            if (!Window<WndHud>.Instance.att_image_tishi.gameObject.activeSelf)
                             {
                                 int index;
                                 bool _haveFinishTask = Singleton<PlayerDataManager>.Instance.haveFinishTask(out index);

@@ -1271,7 +1271,7 @@ namespace JALMEDEX
 
 		// 设置语音
 		public void setVoice(){
-			m_voice_is_close = m_voice_is_close ? false : true;
+			m_voice_is_close = !m_voice_is_close;
 			PlayerPrefs.SetInt ("VOICE", Convert.ToInt32 (m_voice_is_close));
 
 			Singleton<AudioManager>.Instance.MuteOfMusic = m_voice_is_close;
@@ -1280,7 +1280,7 @@ namespace JALMEDEX
 
 		// 设置震动
 		public void setShock(){
-			m_shock_is_close = m_shock_is_close ? false : true;
+			m_shock_is_close = !m_shock_is_close;
 			PlayerPrefs.SetInt ("SHOCK", Convert.ToInt32 (m_shock_is_close));
 		}
 
